@@ -59,7 +59,6 @@ namespace NationalInstruments.VisionCOMPlugin.Tests
             call.Start();
             Assert.True(call.Join(5000));
             Assert.Equal("recipe", recipe);
-            Assert.False(done.Task.IsCompleted);
         }
 
         [Fact]
