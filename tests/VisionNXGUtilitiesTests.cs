@@ -31,12 +31,18 @@ namespace NationalInstruments.VisionCOMPlugin.Tests
             return container.GetExportedValue<IVisionNXGUtilities>();
         }
 
+        private Thread StartScriptGvi(bool waitUntilDone)
+        {
+            IVisionNXGUtilities utilities = Compose();
+            var call = new Thread(() => utilities.ScriptGvi("recipe", waitUntilDone));
+            call.Start();
+            return call;
+        }
+
         [Fact]
         public void ScriptGviWaitsUntilTheEngineIsDone()
         {
-            IVisionNXGUtilities utilities = Compose();
-            var call = new Thread(() => utilities.ScriptGvi("recipe", true));
-            call.Start();
+            Thread call = StartScriptGvi(true);
             Assert.False(call.Join(200));
             done.SetResult();
             call.Join();
@@ -54,10 +60,7 @@ namespace NationalInstruments.VisionCOMPlugin.Tests
         [Fact]
         public void ScriptGviWithoutWaitReturnsWhileTheEngineWorks()
         {
-            IVisionNXGUtilities utilities = Compose();
-            var call = new Thread(() => utilities.ScriptGvi("recipe", false));
-            call.Start();
-            Assert.True(call.Join(5000));
+            Assert.True(StartScriptGvi(false).Join(5000));
             Assert.Equal("recipe", recipe);
         }
 
