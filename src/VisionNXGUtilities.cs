@@ -54,7 +54,7 @@ namespace NationalInstruments.VisionCOMPlugin.Interfaces
             {
                 // Wait wraps task failures in AggregateException. GetBaseException surfaces the
                 // innermost cause's message.
-                throw new InvalidOperationException($"Error thrown in {MethodBase.GetCurrentMethod().Name} - {ae.GetBaseException().Message}\n ae");
+                throw new InvalidOperationException($"Error thrown in {MethodBase.GetCurrentMethod().Name} - {ae.GetBaseException().Message}", ae);
             }
             catch (Exception ex)
             {
@@ -85,7 +85,7 @@ namespace NationalInstruments.VisionCOMPlugin.Interfaces
             }
             catch (AggregateException ae)
             {
-                throw new InvalidOperationException($"Error thrown in {MethodBase.GetCurrentMethod().Name} - {ae.GetBaseException().Message}\n ae");
+                throw new InvalidOperationException($"Error thrown in {MethodBase.GetCurrentMethod().Name} - {ae.GetBaseException().Message}", ae);
             }
             catch (Exception ex)
             {
